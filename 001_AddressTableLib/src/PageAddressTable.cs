@@ -10,7 +10,7 @@ using System.IO;
 using System.Text;
 
 using Jigfdt.Fdt100;
-using ZallanexElectric.DtmGuiLibrary;
+using JaldeMex.DtmGuiLibrary;
 
 using ToolLib;
 

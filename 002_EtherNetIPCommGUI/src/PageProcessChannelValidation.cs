@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using ToolLib;
 using System.Xml;
 using System.Xml.Schema;
-using ZallanexElectric.DtmGuiLibrary;
+using JaldeMex.DtmGuiLibrary;
 
 #endregion
 

@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using ETHERNETIPCOMMDTMLib;
 using Jigfdt.Fdt100;
-using SchneiderElectric.DtmGuiLibrary;
+using JaldeMex.DtmGuiLibrary;
 using ToolLib;
 
 // ReSharper disable LocalizableElement

@@ -4,7 +4,7 @@ using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using ETHERNETIPCOMMDTMLib;
 using ISFDTTEMPLATE4Lib;
-using ZallanexElectric.DtmGuiLibrary;
+using JaldeMex.DtmGuiLibrary;
 using ToolLib;
 using Tools = ToolLib.Tools;
 

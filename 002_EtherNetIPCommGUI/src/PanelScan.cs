@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZallanexElectric.DtmGuiLibrary;
+using JaldeMex.DtmGuiLibrary;
 
 namespace EtherNetIPCommGUI
 {
