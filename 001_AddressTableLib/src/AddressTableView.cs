@@ -7,6 +7,7 @@ namespace AddressTableLib
 	using System.Xml;
 	using System.Collections;
 	using System.Data;
+	using ToolLib;
 
 	
 

@@ -56,16 +56,16 @@ namespace AddressTableLib
             // A protocol mode not listed here leaves dtmDeviceAddress unchanged.
             switch (protocolMode)
             {
-                case (int)ConnectionMode.CANOPEN:
+                case ProtocolMode.CANopen:
                     dtmDeviceAddress = new DtmDeviceAddressCANopen();
                     break;
-                case (int)ConnectionMode.MODBUS_SERIAL:
+                case ProtocolMode.MBSL:
                     dtmDeviceAddress = new DtmDeviceAddressMBSL();
                     break;
-                case (int)ConnectionMode.MODBUS_TCP_IP:
+                case ProtocolMode.MBTCP:
                     dtmDeviceAddress = new DtmDeviceAddressMBTCP();
                     break;
-                case (int)ConnectionMode.ETHERNET_IP:
+                case ProtocolMode.EtherNetIP:
                     dtmDeviceAddress = new DtmDeviceAddressEtherNetIp();
                     break;
 					

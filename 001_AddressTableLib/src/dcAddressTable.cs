@@ -28,10 +28,9 @@ namespace AddressTableLib
 
 		private System.ComponentModel.IContainer components;
 		/// <summary>
-		/// The field is declared as dscAddressTable, but its ChangedEntries, GetRowBySystemtag and
-		/// ResetEntries match the members of AddressTableView.
+		/// The grid that holds the rows and the change list.
 		/// </summary>
-		private dscAddressTable dscAddressTable1;
+		private AddressTableView dscAddressTable1;
 		private JaldeMex.DtmGuiLibrary.dci dci1;
 
 		/// <summary>
@@ -60,7 +59,7 @@ namespace AddressTableLib
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(dcAddressTable));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             this.dci1 = new JaldeMex.DtmGuiLibrary.dci();
-            this.dscAddressTable1 = new AddressTableLib.dscAddressTable(this.components);
+            this.dscAddressTable1 = new AddressTableLib.AddressTableView(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.dci1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.dscAddressTable1)).BeginInit();
             this.SuspendLayout();
