@@ -20,7 +20,7 @@ namespace AddressTableLib
         /// <summary>
         /// OverrideMethod for initializing an instance of the used media. 
         /// Here we set the initial value of the child editing control of the instance of the type IPAddressEditingControl we must set manually.
-        /// Additionally we must cast the EditingControl to IPAddressEditingControl (instead of Control).
+        /// Mono's text box cell puts its own text box editor in its place, so the EditingControl is used as a Control.
         /// </summary>
         /// <param name="rowIndex">Zero-based Index of row that holds this cell </param>
         /// <param name="initialFormattedValue">Initial formatted value of the parental DataGridViewCell.</param>
@@ -28,12 +28,9 @@ namespace AddressTableLib
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
-            // The cast gives null if the editing control is not an IPAddressEditingControl; the
-            // next line then throws.
-            IPAddressEditingControl editing = DataGridView.EditingControl as IPAddressEditingControl;
             // The editor's text is set by hand from the cell value; a DBNull value makes this cast
             // throw.
-            editing.Text = (string)this.Value;
+            DataGridView.EditingControl.Text = (string)this.Value;
         }
 
         /// <summary>

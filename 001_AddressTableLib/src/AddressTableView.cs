@@ -55,6 +55,7 @@ namespace AddressTableLib
 		/// an ArrayList with the original address at index 2.
 		/// </summary>
 		private Hashtable listChanged = new Hashtable();
+		private String addressBeforeEdit;
 		bool isAscending = true;
 
 		/// <summary>
@@ -383,6 +384,46 @@ namespace AddressTableLib
 		}
 
 		/// <summary>
+		/// Puts the address back into the row and drops the row from the change list.
+		/// </summary>
+		internal void ChangeEntry(String systemTag, String address)
+		{
+			DataRow row = GetRowBySystemtag(systemTag);
+			row[Index_Address] = address;
+			row[Index_Icon] = LocalizedStrings.no_value;
+			listChanged.Remove(systemTag);
+		}
+
+		private void AddressTableView_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+		{
+			addressBeforeEdit = (String)Rows[e.RowIndex].Cells[Index_Address].Value;
+		}
+
+		/// <summary>
+		/// Records a user's edit of an address: system tag -> { new address, instance name, address
+		/// before the first edit }; editing back to that address drops the entry.
+		/// </summary>
+		private void AddressTableView_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+		{
+			if (e.ColumnIndex != Index_Address) return;
+			DataGridViewCellCollection cells = Rows[e.RowIndex].Cells;
+			String sysTag = (String)cells[Index_Systemtag].Value;
+			String address = (String)cells[Index_Address].Value;
+			ArrayList entry = (ArrayList)listChanged[sysTag];
+			String original = entry != null ? (String)entry[2] : addressBeforeEdit;
+			if (address == original)
+			{
+				listChanged.Remove(sysTag);
+				cells[Index_Icon].Value = LocalizedStrings.no_value;
+			}
+			else
+			{
+				listChanged[sysTag] = new ArrayList { address, cells[Index_InstanceName].Value, original };
+				cells[Index_Icon].Value = LocalizedStrings.value_changed;
+			}
+		}
+
+		/// <summary>
 		/// Returns the first row whose system tag matches, or null. A row that was deleted and not
 		/// yet accepted makes the cast throw.
 		/// </summary>
@@ -446,6 +487,8 @@ namespace AddressTableLib
 			this.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			this.MultiSelect = false;
 			this.RowHeadersBorderStyle = System.Windows.Forms.DataGridViewHeaderBorderStyle.Sunken;
+			this.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.AddressTableView_CellBeginEdit);
+			this.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.AddressTableView_CellEndEdit);
 			((System.ComponentModel.ISupportInitialize)(this)).EndInit();
 			this.ResumeLayout(false);
 
