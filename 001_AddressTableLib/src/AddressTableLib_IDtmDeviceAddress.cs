@@ -66,7 +66,7 @@ namespace AddressTableLib
         /// Never returns null: yields "Unknown" when neither the standard path nor the nested
         /// search finds an identifier.
         /// </summary>
-        public string GetAddressFromParaDoc(XmlDocument para, XmlNamespaceManager man)
+        public virtual string GetAddressFromParaDoc(XmlDocument para, XmlNamespaceManager man)
         {
             string StationAddress = "Unknown";
 
