@@ -1,0 +1,2 @@
+// WinForms under Mono wants one thread.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
