@@ -313,6 +313,8 @@ namespace JaldeMex.DtmGuiLibrary
             TabStop = false;
         }
 
+        protected override Size DefaultSize => new Size(300, 20);
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);

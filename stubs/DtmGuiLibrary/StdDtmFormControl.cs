@@ -23,7 +23,8 @@ namespace JaldeMex.DtmGuiLibrary
             RuntimeInterface = runtime;
             if (runtime != null) DataManager = new DataManagement(runtime.GetDtmInterface() as IisFdtParameterHandler4);
             labelDeviceNameAndType.Font = new Font(Font.FontFamily, 10F, FontStyle.Bold);
-            panel1.Controls.AddRange(new Control[] { labelDeviceNameAndType, labelDeviceDescription, labelDtmSpecificLine, decriptionArea, devicePicture, companyLogo });
+            decriptionArea.Controls.AddRange(new Control[] { labelDeviceNameAndType, labelDeviceDescription, labelDtmSpecificLine });
+            panel1.Controls.AddRange(new Control[] { decriptionArea, devicePicture, companyLogo });
             Controls.Add(panel3);
             Controls.Add(panel1);
         }

@@ -75,10 +75,13 @@ namespace ToolLib
         public static void AddNamespaces(XmlDocument doc, out XmlNamespaceManager nsmgr)
         {
             nsmgr = new XmlNamespaceManager(doc.NameTable);
-            foreach (XmlAttribute attribute in doc.SelectNodes("//@*"))
+            foreach (XmlElement element in doc.GetElementsByTagName("*"))
             {
-                if (attribute.NamespaceURI == XmlnsUri)
-                    nsmgr.AddNamespace("_" + (attribute.Prefix == "xmlns" ? attribute.LocalName : ""), attribute.Value);
+                foreach (XmlAttribute attribute in element.Attributes)
+                {
+                    if (attribute.NamespaceURI == XmlnsUri)
+                        nsmgr.AddNamespace("_" + (attribute.Prefix == "xmlns" ? attribute.LocalName : ""), attribute.Value);
+                }
             }
         }
 
