@@ -28,7 +28,7 @@ namespace Stubs.Hosts
             string[] hosts = CommChannel.Hosts();
             Add("P_HostAddress_ID", "Host address", hosts.Length > 0 ? hosts[0] : "");
             Add("P_MessageTimeout_ID", "Message timeout [ms]", "1000");
-            Add("P_LogFile_ID", "Log file", "");
+            Add("P_LogFile_ID", "Log file", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EtherNetIPComm.log"));
             Add("P_LogMode_ID", "Log mode", "0", "0 Off", "1 Errors", "2 All");
             Add("P_AddressTable_ID", "Address table", "");
             Add("P_AddressRangeMin_ID", "Start address", "192.0.2.1");
