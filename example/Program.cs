@@ -20,22 +20,35 @@ namespace EtherNetIPExample
       {
         dtm.UserLevel = int.Parse(args[0]);
       }
+      Application.Run(new HostForm(dtm));
+    }
+  }
 
-      var screen = new EtherNetIPCommGUI.EtherNetIP(dtm) { Dock = DockStyle.Fill };
-      dtm.Screen = screen;
-      var apply = new Button { Text = "Apply", Dock = DockStyle.Right };
-      apply.Click += (s, e) => screen.ApplyChanges();
-      var online = new CheckBox { Text = "Online", Dock = DockStyle.Left };
-      online.CheckedChanged += (s, e) => screen.OnlineStateChanged(online.Checked);
+  /// <summary>
+  /// The frame's window around the screen: Apply calls ApplyChanges, Online calls
+  /// OnlineStateChanged, and closing the window disposes the screen.
+  /// </summary>
+  public class HostForm : Form
+  {
+    public readonly EtherNetIPCommGUI.EtherNetIP Screen;
+    public readonly Button ApplyButton = new Button { Text = "Apply", Dock = DockStyle.Right };
+    public readonly CheckBox OnlineBox = new CheckBox { Text = "Online", Dock = DockStyle.Left };
+
+    public HostForm(CommDtm dtm)
+    {
+      Screen = new EtherNetIPCommGUI.EtherNetIP(dtm) { Dock = DockStyle.Fill };
+      dtm.Screen = Screen;
+      ApplyButton.Click += (s, e) => Screen.ApplyChanges();
+      OnlineBox.CheckedChanged += (s, e) => Screen.OnlineStateChanged(OnlineBox.Checked);
       var bar = new Panel { Dock = DockStyle.Bottom, Height = 32, Padding = new Padding(4) };
-      bar.Controls.Add(online);
-      bar.Controls.Add(apply);
+      bar.Controls.Add(OnlineBox);
+      bar.Controls.Add(ApplyButton);
 
-      var form = new Form { Text = "EtherNet/IP communication DTM", ClientSize = new System.Drawing.Size(700, 560) };
-      form.Controls.Add(screen);
-      form.Controls.Add(bar);
-      form.FormClosed += (s, e) => screen.Dispose();
-      Application.Run(form);
+      Text = "EtherNet/IP communication DTM";
+      ClientSize = new System.Drawing.Size(700, 560);
+      Controls.Add(Screen);
+      Controls.Add(bar);
+      FormClosed += (s, e) => Screen.Dispose();
     }
   }
 }
