@@ -1,6 +1,6 @@
 // Stand-in for the frame's project: builds the communication DTM with its channel and frame, and
 // the device DTMs from the documents in stubs/data/ (Device1 to Device3 under the channel, Device4
-// kept aside for AddChild).
+// kept aside for AddChild; CANopen1-2, ModbusSerial1-2 and ModbusTCP1 for the other protocols).
 using System.Collections.Generic;
 using System.IO;
 
