@@ -223,9 +223,7 @@ namespace AddressTableLib
 					string selection = textbox.SelectedText;
 					string text = textbox.Text;
 					
-					// Replace swaps every occurrence of the selected text, not only the selection,
-					// so with "11" and one "1" selected, typing 2 is checked as "22".
-					s = text.Replace(selection, String.Empty + c);
+					s = text.Remove(textbox.SelectionStart, selection.Length).Insert(textbox.SelectionStart, String.Empty + c);
 				}
 				else
 				{
