@@ -107,8 +107,8 @@ namespace AddressTableLib
 			Columns[Index_Icon].Visible = true;
 			Columns[Index_Icon].Selected = false;
 
-			// Automatic sorting still sorts the address as text, e.g. "10" before "9"; the header
-			// click handler then re-sorts numerically.
+			// Automatic sorting sorts the address as text, e.g. "10" before "9"; the integer modes
+			// below leave it to the header click handler, which sorts numerically.
 			Columns[Index_Address].SortMode = DataGridViewColumnSortMode.Automatic;
 			Columns[Index_Address].Selected = false;
 			Columns[Index_Address].Resizable = DataGridViewTriState.True;
@@ -119,11 +119,13 @@ namespace AddressTableLib
 				case ProtocolMode.CANopen :
 					Columns[Index_Address].Width = 50;
 					max = 126;
+					Columns[Index_Address].SortMode = DataGridViewColumnSortMode.Programmatic;
 					this.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(AddressTableView_EditingControlShowing);
 					break;
 				case ProtocolMode.MBSL :
 					Columns[Index_Address].Width = 50;
 					max = 247;
+					Columns[Index_Address].SortMode = DataGridViewColumnSortMode.Programmatic;
 					// When the global entry is true, MBSL input may go up to 255 instead of 247.
 					obj = ToolLib.GlobalDataManager.GetEntry("SkipAddressRangeCheck");
 					if(obj != null)
