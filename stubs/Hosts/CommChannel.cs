@@ -29,6 +29,9 @@ namespace Stubs.Hosts
         /// <summary>The last state given to SendParameterDataChanged, null before the first.</summary>
         public int? LastParameterDataState { get; private set; }
 
+        /// <summary>The hosts that GetSupportedHosts reports; null (default) = this machine's IPv4 addresses.</summary>
+        public string[] SupportedHosts { get; set; }
+
         /// <summary>This machine's IPv4 addresses, those of loopback adapters last.</summary>
         public static string[] Hosts() => NetworkInterface.GetAllNetworkInterfaces()
             .Where(n => n.Supports(NetworkInterfaceComponent.IPv4))
@@ -92,7 +95,7 @@ namespace Stubs.Hosts
         public void GetSupportedHosts(out int attributeCount, out string supportedHosts)
         {
             string[] hosts = null;
-            supportedHosts = Serve("GetSupportedHosts", () => string.Concat((hosts = Hosts()).Select(h => new XElement("Host", new XAttribute("ip", h)))));
+            supportedHosts = Serve("GetSupportedHosts", () => string.Concat((hosts = SupportedHosts ?? Hosts()).Select(h => new XElement("Host", new XAttribute("ip", h)))));
             attributeCount = hosts.Length;
         }
 
