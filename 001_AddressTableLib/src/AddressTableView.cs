@@ -137,8 +137,6 @@ namespace AddressTableLib
 					break;
 				case ProtocolMode.MBTCP :
 				case ProtocolMode.EtherNetIP :
-					// TCP modes swap in an IP editing cell; addresses there are not plain
-					// integers, so SortIntAddresses will throw on them.
 					Columns[Index_Address].CellTemplate = new AddressCellTcp();
 					Columns[Index_Address].Width = 100;
 					break;
@@ -247,7 +245,7 @@ namespace AddressTableLib
 
 		private void AddressTableView_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
 		{
-			if(e.ColumnIndex == Index_Address)
+			if(e.ColumnIndex == Index_Address && !(Columns[Index_Address].CellTemplate is AddressCellTcp))
 			{
 				// isAscending is never changed, so every click sorts ascending.
 				SortIntAddresses(isAscending);
