@@ -36,14 +36,15 @@ namespace AddressTableLib
         }
 
         /// <summary>
-        /// Makes the Cancel button usable again; may be called from the worker thread.
+        /// Makes the Cancel button usable again; may be called from the worker thread, and does
+        /// nothing there once the strip's window is gone (the screen was closed).
         /// </summary>
         public void EnableCancelButton()
         {
-            if (InvokeRequired)
-                Invoke(new MethodInvoker(EnableCancelButton));
-            else
+            if (!InvokeRequired)
                 buttonCancel.Enabled = true;
+            else if (IsHandleCreated)
+                Invoke(new MethodInvoker(EnableCancelButton));
         }
 
         private void buttonCancel_Click(object sender, EventArgs e)
