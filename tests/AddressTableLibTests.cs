@@ -60,6 +60,7 @@ public class AddressTableLibTests
             Assert.Equal(cases[i].address, grid.GetAddressBySystemtag("s" + i));
             Assert.Equal(new object[] { "Tag & 1", "Drive <1>", "A & B" }, grid.GetRowBySystemtag("s" + i).ItemArray.Skip(2).Take(3));
         }
+        grid.FindForm().Dispose();
     }
 
     [Fact]
@@ -96,5 +97,6 @@ public class AddressTableLibTests
         table.ResetChanges();
         Assert.Empty(table.GetChangedEntries());
         Assert.Equal("192.0.2.21", grid.GetAddressBySystemtag("s2"));
+        table.FindForm().Dispose();
     }
 }

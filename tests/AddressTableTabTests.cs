@@ -19,19 +19,12 @@ public class AddressTableTabTests
     static PanelAddressTableUpdate Strip(ScreenHost s) => s.Get<PanelAddressTableUpdate>("panelAddressTableUpdate1", Page(s));
     static AddressTableView Grid(ScreenHost s) => ScreenHost.All<AddressTableView>(Page(s)).Single();
 
-    // Pumps the message loop until done (at most 10 s).
-    static void Until(Func<bool> done)
-    {
-        for (DateTime end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end;)
-            Application.DoEvents();
-    }
-
     // Waits until the rebuild strip hides; returns the info texts it showed.
     static HashSet<string> WaitForStrip(ScreenHost s)
     {
         var texts = new HashSet<string>();
         Label info = s.Get<Label>("labelInfo", Strip(s));
-        Until(() => { texts.Add(info.Text); return !Strip(s).Visible; });
+        ScreenHost.Until(() => { texts.Add(info.Text); return !Strip(s).Visible; });
         Assert.False(Strip(s).Visible);
         return texts;
     }
@@ -101,9 +94,9 @@ public class AddressTableTabTests
         var s = Open();
         s.Tabs.SelectedIndex = 2;
         var worker = s.Get<System.ComponentModel.BackgroundWorker>("backgroundWorker1", Page(s));
-        Until(() => Grid(s).Rows.Count > 0);
+        ScreenHost.Until(() => Grid(s).Rows.Count > 0);
         s.Dispose();
-        Until(() => !worker.IsBusy);
+        ScreenHost.Until(() => !worker.IsBusy);
         Assert.False(worker.IsBusy);
     }
 

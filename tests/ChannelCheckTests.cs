@@ -20,33 +20,11 @@ public class ChannelCheckTests
                 typeof(Control).GetMethod(m, Hidden).Invoke(s.Tabs, new object[] { new KeyEventArgs(k | Keys.Control) });
     }
 
-    /// <summary>Runs the action, closing every dialog it opens; gives the dialogs' texts.</summary>
-    static List<string> Dialogs(Action act)
-    {
-        var texts = new List<string>();
-        using (var timer = new Timer { Interval = 50 })
-        {
-            timer.Tick += (o, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is HostForm)).ToList())
-                {
-                    texts.Add((string)f.GetType().GetField("msgbox_text", Hidden)?.GetValue(f) ?? f.Text);
-                    f.Close();
-                }
-            };
-            timer.Start();
-            act();
-            ScreenHost.Pump();
-        }
-        return texts;
-    }
-
     /// <summary>Visits the Address table tab and waits until the channel holds the table.</summary>
     static void StoreTable(ScreenHost s)
     {
         s.Select("Address table");
-        for (DateTime end = DateTime.Now.AddSeconds(20); !s.Dtm.Channel.IsAddressTableInitialized() && DateTime.Now < end;)
-            Application.DoEvents();
+        ScreenHost.Until(() => s.Dtm.Channel.IsAddressTableInitialized(), 20);
     }
 
     /// <summary>Opens the channel check tab on a stored table; gives its page.</summary>
@@ -70,7 +48,7 @@ public class ChannelCheckTests
         using (var screen = new ScreenHost(d => d.PrivateDialogEnabled = 0))
         {
             var channel = screen.Dtm.Channel;
-            Assert.Empty(Dialogs(() => Press(screen, Keys.ControlKey, Keys.A, Keys.L)));
+            Assert.Empty(ScreenHost.Dialogs("OK", () => Press(screen, Keys.ControlKey, Keys.A, Keys.L)));
             Assert.True(channel.GetFlagDebugMode());
             Press(screen, Keys.ControlKey, Keys.A, Keys.L);
             Assert.False(channel.GetFlagDebugMode());
@@ -89,7 +67,7 @@ public class ChannelCheckTests
         {
             Assert.Equal(new[] { "Advanced logging has been activated.", "Advanced logging has been deactivated.",
                 "ChannelTab has been activated", "ChannelTab has been deactivated" },
-                Dialogs(() =>
+                ScreenHost.Dialogs("OK", () =>
                 {
                     Press(screen, Keys.ControlKey, Keys.A, Keys.L);
                     Press(screen, Keys.ControlKey, Keys.A, Keys.L);
@@ -111,11 +89,11 @@ public class ChannelCheckTests
             var tree = screen.Get<TreeView>("treeViewDevices", page);
             Assert.Equal(DockStyle.Fill, page.Dock);
 
-            Assert.Equal(new[] { "Please click first on tab \"AddressTable\"" }, Dialogs(() => screen.Select("Channel check")));
+            Assert.Equal(new[] { "Please click first on tab \"AddressTable\"" }, ScreenHost.Dialogs("OK", () => screen.Select("Channel check")));
             Assert.Empty(tree.Nodes);
 
             StoreTable(screen);
-            Assert.Empty(Dialogs(() => screen.Select("Channel check")));
+            Assert.Empty(ScreenHost.Dialogs("OK", () => screen.Select("Channel check")));
             Assert.Equal(new[] { "IO block 8DI/8DO 192.0.2.10", "Servo drive 1 kW 192.0.2.11", "Valve terminal 16 192.0.2.12" }, Texts(tree.Nodes));
 
             Press(screen, Keys.ControlKey, Keys.A, Keys.P);

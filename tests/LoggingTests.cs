@@ -34,33 +34,6 @@ public class LoggingTests : IDisposable
         ScreenHost.Pump();
     }
 
-    /// <summary>Runs the action and answers each message box it shows with the button given; returns their captions.</summary>
-    static List<string> Answer(string button, Action action)
-    {
-        var captions = new List<string>();
-        using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
-        {
-            timer.Tick += (o, e) =>
-            {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => !(f is EtherNetIPExample.HostForm)).ToList())
-                {
-                    captions.Add(box.Text);
-                    ScreenHost.All<Button>(box).First(b => b.Text.Replace("&", "") == button).PerformClick();
-                }
-            };
-            timer.Start();
-            action();
-        }
-        return captions;
-    }
-
-    static bool WaitFor(Func<bool> condition)
-    {
-        for (DateTime end = DateTime.Now.AddSeconds(2); !condition() && DateTime.Now < end; Thread.Sleep(20))
-            ScreenHost.Pump();
-        return condition();
-    }
-
     [Fact]
     public void Job4_CountersRefreshAndReset()
     {
@@ -73,13 +46,13 @@ public class LoggingTests : IDisposable
             string[] boxes = { "textBoxSend", "textBoxRecv", "textBoxExceptions", "textBoxTimeouts", "textBoxConnections" };
             Func<string> shown = () => "M:" + string.Join(":", boxes.Select(b => Field<TextBox>(s, b).Text));
 
-            Assert.True(WaitFor(() => shown() == channel.GetConnectionCounters()), shown());
+            Assert.True(ScreenHost.Until(() => shown() == channel.GetConnectionCounters()), shown());
             Assert.Matches("^M:[1-9][0-9]*:[1-9][0-9]*:1:0:1$", shown());
 
             Field<Button>(s, "buttonReset").PerformClick();
             Assert.StartsWith("M:0:0:0:0:", shown());
             Assert.Equal("M:0:0:0:0:0", channel.GetConnectionCounters());
-            Assert.True(WaitFor(() => shown() == "M:0:0:0:0:0"), shown());
+            Assert.True(ScreenHost.Until(() => shown() == "M:0:0:0:0:0"), shown());
         }
     }
 
@@ -180,25 +153,25 @@ public class LoggingTests : IDisposable
             var file = Path.Combine(sub, "a.log");
 
             // directory question: Cancel keeps the mode, No turns it off, Yes creates the directory
-            Assert.Equal(new[] { "Logging" }, Answer("Cancel", () => Apply(s, 2, file)));
+            Assert.Contains("does not exist", Assert.Single(ScreenHost.Dialogs("Cancel", () => Apply(s, 2, file))));
             Assert.Equal(2, Mode(s).SelectedIndex);
-            Assert.Equal(new[] { "Logging" }, Answer("No", () => Apply(s, 2)));
+            Assert.Contains("does not exist", Assert.Single(ScreenHost.Dialogs("No", () => Apply(s, 2))));
             Assert.Equal(0, Mode(s).SelectedIndex);
             Assert.False(Directory.Exists(sub));
-            Assert.Equal(new[] { "Logging" }, Answer("Yes", () => Apply(s, 2)));
+            Assert.Contains("does not exist", Assert.Single(ScreenHost.Dialogs("Yes", () => Apply(s, 2))));
             Assert.True(Logging(s));
 
             // overwrite question for an existing file: No turns the mode off, Yes starts logging
             Apply(s, 0);
-            Assert.Equal(new[] { "Logging" }, Answer("No", () => Apply(s, 2)));
+            Assert.Contains("overwrite", Assert.Single(ScreenHost.Dialogs("No", () => Apply(s, 2))));
             Assert.Equal(0, Mode(s).SelectedIndex);
             Assert.False(Logging(s));
-            Assert.Equal(new[] { "Logging" }, Answer("Yes", () => Apply(s, 2)));
+            Assert.Contains("overwrite", Assert.Single(ScreenHost.Dialogs("Yes", () => Apply(s, 2))));
             Assert.True(Logging(s));
 
             // a file that cannot be opened: message box, mode off
             Apply(s, 0);
-            Assert.Single(Answer("OK", () => Apply(s, 2, sub)));
+            Assert.Equal("The log file could not be opened.", Assert.Single(ScreenHost.Dialogs("OK", () => Apply(s, 2, sub))));
             Assert.False(Logging(s));
             Assert.Equal(0, Mode(s).SelectedIndex);
             Assert.Empty(s.Dtm.Frame.ErrorMessages);

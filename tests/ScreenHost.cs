@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -49,6 +50,39 @@ sealed class ScreenHost : IDisposable
     public static void Pump()
     {
         for (int i = 0; i < 5; i++) Application.DoEvents();
+    }
+
+    /// <summary>Pumps the message loop until done, at most the given seconds; gives done().</summary>
+    public static bool Until(Func<bool> done, int seconds = 10)
+    {
+        for (DateTime end = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < end; System.Threading.Thread.Sleep(10))
+            Application.DoEvents();
+        return done();
+    }
+
+    /// <summary>
+    /// Runs the action and answers each message box it opens with the button given; gives their
+    /// texts (under Mono the message is in the box's field msgbox_text).
+    /// </summary>
+    public static List<string> Dialogs(string button, Action act)
+    {
+        var texts = new List<string>();
+        var before = Application.OpenForms.Cast<Form>().ToList();
+        using (var timer = new Timer { Interval = 50 })
+        {
+            timer.Tick += (o, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Except(before).ToList())
+                {
+                    texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) ?? box.Text);
+                    All<Button>(box).First(b => b.Text.Replace("&", "") == button).PerformClick();
+                }
+            };
+            timer.Start();
+            act();
+            Pump();
+        }
+        return texts;
     }
 
     public void Dispose()
