@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using AddressTableLib;
 using JaldeMex.DtmGuiLibrary;
@@ -38,7 +37,7 @@ public class AddressTableModesTests
         form.Controls.Add(page);
         form.Show();
         page.Init(guid, false, mode);
-        for (int i = 0; i < 1000 && page.Stored == null; i++) { Application.DoEvents(); Thread.Sleep(10); }
+        ScreenHost.Until(() => page.Stored != null);
         ScreenHost.Pump();
         return page;
     }

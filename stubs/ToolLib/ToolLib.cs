@@ -41,8 +41,7 @@ namespace ToolLib
         /// <summary>True when the text is a whole number (digits only) within min..max.</summary>
         public static bool IsValueInRange(string text, int min, int max)
         {
-            return !string.IsNullOrEmpty(text) && text.All(c => c >= '0' && c <= '9')
-                && int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out int value)
+            return int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out int value)
                 && value >= min && value <= max;
         }
 
