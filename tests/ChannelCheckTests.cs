@@ -57,6 +57,9 @@ public class ChannelCheckTests
             Press(screen, Keys.ControlKey, Keys.A);
             Press(screen, Keys.L);
             Assert.False(channel.GetFlagDebugMode());
+            // Nor L released before A is pressed.
+            Press(screen, Keys.A);
+            Assert.False(channel.GetFlagDebugMode());
         }
     }
 

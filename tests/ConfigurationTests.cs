@@ -151,6 +151,13 @@ public class ConfigurationTests
             screen.Form.OnlineBox.Checked = false;
             Assert.All(pages, p => Assert.True(p.Enabled));
         }
+        // Below user level 3 the Configuration page stays disabled after going offline.
+        using (var screen = new ScreenHost(d => d.UserLevel = 2))
+        {
+            screen.Form.OnlineBox.Checked = true;
+            screen.Form.OnlineBox.Checked = false;
+            Assert.All(new[] { "panelConfig", "panelAddressTable1" }, page => Assert.False(screen.Get<Control>(page).Enabled));
+        }
     }
 
     [Fact]

@@ -77,6 +77,12 @@ public class LoggingTests : IDisposable
             Assert.False(Logging(s));
             Assert.False(LogFile(s).ReadOnly);
             Assert.True(Browse(s));
+
+            // An empty path turns logging off and lets the rest of the screen apply.
+            s.Get<dcTextBox>("dcTextBox1", s.Get<PanelConfiguration>("panelConfig")).dscTextBox1.Text = "2500";
+            Apply(s, 2, "");
+            Assert.Equal("0", s.Dtm["P_LogMode_ID"]);
+            Assert.Equal("2500", s.Dtm["P_MessageTimeout_ID"]);
         }
     }
 

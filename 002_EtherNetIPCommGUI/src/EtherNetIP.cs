@@ -572,9 +572,6 @@ namespace EtherNetIPCommGUI
 
     #region KeyUp Event function
 
-    /// <summary>
-    /// L is not cleared on release. Only the logging toggle resets _bL.
-    /// </summary>
     private void tabControl_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
     {
       if (e.Control == true)
@@ -584,6 +581,10 @@ namespace EtherNetIPCommGUI
       if (e.KeyCode == System.Windows.Forms.Keys.A)
       {
         _bA = false;
+      }
+      if (e.KeyCode == System.Windows.Forms.Keys.L)
+      {
+        _bL = false;
       }
       if (e.KeyCode == System.Windows.Forms.Keys.P)
       {

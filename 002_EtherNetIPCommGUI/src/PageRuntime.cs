@@ -105,8 +105,8 @@ namespace EtherNetIPCommGUI
 
         /// <summary>
         /// The drive, directory and file checks run in that order, and each runs only if the one
-        /// before returned true. An empty file name turns logging off and returns false without
-        /// calling the channel.
+        /// before returned true. An empty file name turns logging off and returns true without
+        /// calling the channel, so the rest of the screen still applies.
         /// </summary>
         private bool SetLogging()
         {
@@ -119,7 +119,7 @@ namespace EtherNetIPCommGUI
             if (filename.Equals(string.Empty))
             {
                 ResetLogMode();
-                retVal = false;
+                return true;
             }
 
             FileInfo fileInfo = null;

@@ -19,6 +19,7 @@ namespace EtherNetIPCommGUI
         EtherNetIPCommChannel _channel;
         IisFdtParameterHandler4 _paraHandler;
         DataManagement _manager;
+        private bool isDisabled;
 
         private IContainer components;
         private DataFilterDynamicEnum dynamicFilterHosts;
@@ -143,11 +144,13 @@ namespace EtherNetIPCommGUI
         }
 
         /// <summary>
-        /// Disables the whole page while online and enables it again when offline.
+        /// Disables the whole page while online and enables it again when offline. After
+        /// PageDisable, this never enables it again.
         /// </summary>
         internal void SetOnline(bool online)
         {
-            Enabled = !online;
+            if (isDisabled == false)
+                Enabled = !online;
         }
 
         private void OnRefreshHostAddress(object sender, EventArgs e)
@@ -248,6 +251,7 @@ namespace EtherNetIPCommGUI
 
         internal void PageDisable()
         {
+            isDisabled = true;
             Enabled = false;
         }
 
