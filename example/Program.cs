@@ -7,7 +7,8 @@ namespace EtherNetIPExample
   /// <summary>
   /// The start: plays the FDT frame's part. Builds the stand-in DTM, frame and devices and shows
   /// the EtherNetIP screen with the frame's Apply button and an Online check box.
-  /// Argument: the user level (default 3).
+  /// Argument: the user level (default 3), or CANopen, MBSL or MBTCP for the address table
+  /// library's example (AddressTableForm) in that mode.
   /// </summary>
   static class Program
   {
@@ -15,6 +16,11 @@ namespace EtherNetIPExample
     static void Main(string[] args)
     {
       Application.EnableVisualStyles();
+      if (args.Length > 0 && AddressTableForm.Modes.TryGetValue(args[0], out var example))
+      {
+        Application.Run(new AddressTableForm(example.Mode, example.Devices));
+        return;
+      }
       var dtm = StandIn.Create();
       if (args.Length > 0)
       {

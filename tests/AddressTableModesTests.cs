@@ -3,57 +3,44 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using AddressTableLib;
-using JaldeMex.DtmGuiLibrary;
-using Stubs.Hosts;
+using EtherNetIPExample;
 using ToolLib;
 using Xunit;
+using Page = EtherNetIPExample.AddressTableForm.Page;
 
-/// <summary>PageAddressTable in the CANopen and Modbus modes, through a subclass as a caller of the library has.</summary>
+/// <summary>PageAddressTable in the CANopen and Modbus modes, through the library's example (AddressTableForm).</summary>
 public class AddressTableModesTests
 {
-    /// <summary>A caller's page, as PanelAddressTable: keeps the table it is given to store.</summary>
-    class Page : PageAddressTable
-    {
-        public string Stored;
-        public override void StoreAddressResults(string addressTable) => Stored = addressTable;
-        public AddressTableView Grid => ScreenHost.All<AddressTableView>(this).Single();
-        /// <summary>The rows as the grid shows them: "address name".</summary>
-        public string[] Rows => Grid.Rows.Cast<DataGridViewRow>()
-            .Select(r => r.Cells[AddressTableView.Index_Address].Value + " " + r.Cells[AddressTableView.Index_Name].Value).ToArray();
-    }
+    static AddressTableView Grid(Page page) => ScreenHost.All<AddressTableView>(page).Single();
 
-    /// <summary>The page in a window, rebuilt in the mode from a frame holding the devices, with the entries EtherNetIP.Init sets.</summary>
+    /// <summary>The rows as the grid shows them: "address name".</summary>
+    static string[] Rows(Page page) => Grid(page).Rows.Cast<DataGridViewRow>()
+        .Select(r => r.Cells[AddressTableView.Index_Address].Value + " " + r.Cells[AddressTableView.Index_Name].Value).ToArray();
+
+    /// <summary>The example's window in the mode, its frame holding the devices; waits until the table is rebuilt.</summary>
     static Page Open(int mode, params string[] devices)
     {
-        var dtm = new CommDtm();
-        foreach (string d in devices) dtm.Frame.AddChild(StandIn.LoadDevice(d));
-        string guid = Guid.NewGuid().ToString();
-        GlobalDataManager.SetEntry(guid + "FdtContainer", dtm.Frame);
-        GlobalDataManager.SetEntry(guid + "ChannelPath", dtm.Frame.ChannelPath);
-        GlobalDataManager.SetEntry(guid + "Systemtag", dtm.SystemTag);
-        GlobalDataManager.SetEntry(guid + "DataManager", new DataManagement(dtm));
-        var form = new Form();
-        var page = new Page { Dock = DockStyle.Fill };
-        form.Controls.Add(page);
+        var form = new AddressTableForm(mode, devices);
         form.Show();
-        page.Init(guid, false, mode);
-        ScreenHost.Until(() => page.Stored != null);
+        ScreenHost.Until(() => form.Table.Stored != null);
         ScreenHost.Pump();
-        return page;
+        return form.Table;
     }
 
     static void Close(Page page)
     {
-        GlobalDataManager.RemoveEntriesStartingWithId(page.guid);
-        page.FindForm().Dispose();
+        var form = page.FindForm();
+        form.Close();
+        form.Dispose();
     }
 
     /// <summary>Starts editing the row's address as F2 does (the whole text selected).</summary>
     static TextBox Edit(Page page, int row)
     {
-        page.Grid.CurrentCell = page.Grid.Rows[row].Cells[AddressTableView.Index_Address];
-        Assert.True(page.Grid.BeginEdit(true));
-        return (TextBox)page.Grid.EditingControl;
+        var grid = Grid(page);
+        grid.CurrentCell = grid.Rows[row].Cells[AddressTableView.Index_Address];
+        Assert.True(grid.BeginEdit(true));
+        return (TextBox)grid.EditingControl;
     }
 
     /// <summary>A key's character reaching the editing box (WM_CHAR) as a user's key does; the text after it.</summary>
@@ -76,7 +63,7 @@ public class AddressTableModesTests
         foreach (var c in cases)
         {
             Page page = Open(c.mode, c.devices);
-            Assert.Equal(c.rows, page.Rows);
+            Assert.Equal(c.rows, Rows(page));
             foreach (string row in c.rows)
                 Assert.Contains("<Address>" + row.Split(' ')[0] + "</Address>", page.Stored);
             Close(page);
@@ -100,8 +87,8 @@ public class AddressTableModesTests
         Assert.Equal("12", Key(box, '\b'));
         Assert.Equal("1", Key(box, '\b'));
         Assert.Equal("1", Key(box, '\b'));
-        Assert.True(page.Grid.EndEdit());
-        Assert.Equal("1 Valve island", page.Rows[0]);
+        Assert.True(Grid(page).EndEdit());
+        Assert.Equal("1 Valve island", Rows(page)[0]);
         Close(page);
     }
 
@@ -134,12 +121,12 @@ public class AddressTableModesTests
         foreach (int mode in new[] { ProtocolMode.CANopen, ProtocolMode.MBSL })
         {
             Page page = Open(mode, mode == ProtocolMode.CANopen ? new[] { "CANopen1", "CANopen2" } : new[] { "ModbusSerial1", "ModbusSerial2" });
-            string[] rows = page.Rows;
+            string[] rows = Rows(page);
             Assert.Equal(new[] { "10", "9" }, rows.Select(r => r.Split(' ')[0]));
-            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page.Grid,
+            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Grid(page),
                 new object[] { new DataGridViewCellMouseEventArgs(AddressTableView.Index_Address, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
             ScreenHost.Pump();
-            Assert.Equal(Enumerable.Reverse(rows), page.Rows);
+            Assert.Equal(Enumerable.Reverse(rows), Rows(page));
             Close(page);
         }
     }
