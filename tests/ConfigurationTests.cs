@@ -19,7 +19,7 @@ public class ConfigurationTests
     static dcComboBoxLabel HostBox(ScreenHost s) => s.Get<dcComboBoxLabel>("dcComboBoxHostAddress", Config(s));
     static ComboBox Hosts(ScreenHost s) => (ComboBox)HostBox(s).Controls[0].Controls[0];
     static dci Icon(ScreenHost s) => s.Get<dci>("icon", HostBox(s));
-    static TextBox Timeout(ScreenHost s) => s.Get<dcTextBox>("dcTextBox1", Config(s)).dscTextBox1;
+    internal static TextBox Timeout(ScreenHost s) => s.Get<dcTextBox>("dcTextBox1", Config(s)).dscTextBox1;
 
     /// <summary>Opens the address table and waits until its first rebuild is stored.</summary>
     static AddressTableView OpenTable(ScreenHost s)

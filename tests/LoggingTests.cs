@@ -79,7 +79,7 @@ public class LoggingTests : IDisposable
             Assert.True(Browse(s));
 
             // An empty path turns logging off and lets the rest of the screen apply.
-            s.Get<dcTextBox>("dcTextBox1", s.Get<PanelConfiguration>("panelConfig")).dscTextBox1.Text = "2500";
+            ConfigurationTests.Timeout(s).Text = "2500";
             Apply(s, 2, "");
             Assert.Equal("0", s.Dtm["P_LogMode_ID"]);
             Assert.Equal("2500", s.Dtm["P_MessageTimeout_ID"]);
