@@ -72,6 +72,14 @@ public class AddressTableTabTests
             Assert.Equal(new[] { Row("Device1"), Row("Device2"), Row("Device3") }, Rows(s));
             Assert.Equal(new[] { "Device1 192.0.2.10", "Device2 192.0.2.11", "Device3 192.0.2.12" }, Stored(s.Dtm));
         }
+        // A device whose parameters lack its tag: the error is shown, the strip hides, nothing is stored.
+        DeviceDtm broken = StandIn.LoadDevice("Device4");
+        using (var s = Open(d => { d.Frame.AddChild(broken); broken.Document.DocumentElement.RemoveAll(); }))
+        {
+            Assert.Single(ScreenHost.Dialogs("OK", () => { s.Select("Address table"); WaitForStrip(s); }));
+            Assert.Equal(3, Rows(s).Length);
+            Assert.False(s.Dtm.Channel.IsAddressTableInitialized());
+        }
     }
 
     [Fact]

@@ -88,6 +88,7 @@ namespace AddressTableLib
                  "<DeviceList></DeviceList>";
     
                 dcAddressTable1.Init(addressTabeStr, protocolMode);
+                isAddressTableBlocked = true;
                 backgroundWorker1.RunWorkerAsync();
              
             }
@@ -109,6 +110,7 @@ namespace AddressTableLib
                     // Clear old AddressTable
                     dcAddressTable1.Clear();
                     // Update AddressTable
+                    isAddressTableBlocked = true;
                     backgroundWorker1.RunWorkerAsync();
 
                 }
@@ -406,8 +408,9 @@ namespace AddressTableLib
                 AddressResults receivedData = e.Result as AddressResults;
 
                 //
-                //Store the datas
-                StoreAddressResults(receivedData.addressTable);
+                //Store the datas; after an error in the worker (already shown) there is no result
+                if (receivedData != null)
+                    StoreAddressResults(receivedData.addressTable);
 
                 LogMessage("Backgroundworker completed");
             }
