@@ -200,7 +200,7 @@ namespace AddressTableLib
 			textbox.KeyPress -= new KeyPressEventHandler(tb_KeyPress);
 			textbox.KeyPress += new KeyPressEventHandler(tb_KeyPress);
 			//Hide cut and paste menu items.
-			textbox.ContextMenuStrip = new ContextMenuStrip();
+			if(textbox.ContextMenuStrip == null) textbox.ContextMenuStrip = new ContextMenuStrip();
 		}
 
 		private void tb_KeyPress(object sender, KeyPressEventArgs e)
@@ -268,11 +268,10 @@ namespace AddressTableLib
 					DataRow nextRow  =data.Tables[0].Rows[i+1];
 					int currValue = Int32.Parse((String)currRow[Index_Address]);
 					int nextValue = Int32.Parse((String)nextRow[Index_Address]);
-					// Rows are swapped only when isAscending is true; with false the order is left
-					// as it is.
-					if(currValue > nextValue)
+					// Rows out of order are swapped: the greater first when isAscending is false.
+					if(currValue != nextValue)
 					{
-						if(isAscending)
+						if(isAscending == (currValue > nextValue))
 						{
 							// Rows are copied into new DataRows before the originals are removed,
 							// because a removed row can no longer be put back into the collection.
