@@ -115,6 +115,12 @@ public class ChannelCheckTests
             var xml = screen.Get<TextBox>("textBoxData", page);
             var udb = screen.Get<TextBox>("textBoxUDB", page);
 
+            // A change while no device is selected yet renames the device's node (the screen drops
+            // an error of the page's ChangeEntry, so it is called here as the screen calls it).
+            screen.Dtm.Channel.SetChildDeviceAddress("Device3", "192.0.2.32");
+            typeof(EtherNetIPCommGUI.PageProcessChannelValidation).GetMethod("ChangeEntry", Hidden).Invoke(page, new object[] { "Device3" });
+            Assert.Equal("Valve terminal 16 192.0.2.32", tree.Nodes[2].Text);
+
             TreeNode drive = tree.SelectedNode = Node(tree.Nodes, "Servo drive 1 kW 192.0.2.11");
             Assert.Contains("fdt:tag=\"Drive_1\"", udb.Text);
             Assert.Equal(new[] { "Process_Channel 1", "Process_Channel 2" }, Texts(drive.Nodes));
@@ -139,7 +145,7 @@ public class ChannelCheckTests
             Assert.Contains("extendedIdentifier=\"192.0.2.21\"", udb.Text);
             screen.Dtm.Frame.AddChild(StandIn.LoadDevice("Device4"));
             screen.Dtm.Frame.RemoveChild("Device1");
-            Assert.Equal(new[] { "Servo drive 1 kW 192.0.2.21", "Valve terminal 16 192.0.2.12", "Pressure sensor 10 bar 192.0.2.13" }, Texts(tree.Nodes));
+            Assert.Equal(new[] { "Servo drive 1 kW 192.0.2.21", "Valve terminal 16 192.0.2.32", "Pressure sensor 10 bar 192.0.2.13" }, Texts(tree.Nodes));
         }
     }
 

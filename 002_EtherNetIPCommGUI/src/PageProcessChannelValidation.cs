@@ -635,6 +635,7 @@ namespace EtherNetIPCommGUI
                 nodes[0].Text = name + " " + address;
 
                 TreeNode selectedNode = treeViewDevices.SelectedNode;
+                if (selectedNode == null) return;
 
                 // A refresh happens only when the changed device is the one selected, or the
                 // parent of the selected channel. _parentnode is reset first, so that the cache
