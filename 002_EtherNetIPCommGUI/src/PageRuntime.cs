@@ -79,8 +79,9 @@ namespace EtherNetIPCommGUI
                 dcComboBoxLogMode.SetTooltipText(LocalizedLiterals.Specifies_logging_mode);
                 _toolTipHelper.AddToolTip(labelLogFile, LocalizedLiterals.Log_file_path);
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                ErrorMessage(exc.Message);
             }
         }
 
