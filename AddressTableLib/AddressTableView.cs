@@ -84,15 +84,14 @@ namespace AddressTableLib
 			data = new DataSet();
 			DataTable table = new DataTable();
 
-			Icon icon = LocalizedStrings.no_connection;
 			// Typing the column as Icon lets the grid create an image column for it.
-			table.Columns.Add(" ", icon.GetType());
+			table.Columns.Add(" ", typeof(Icon));
 			table.Columns.Add(LocalizedStrings.Address);
 			table.Columns.Add(LocalizedStrings.InstanceName);
 			table.Columns.Add(LocalizedStrings.Name);
 			table.Columns.Add(LocalizedStrings.Vendor);
 			table.Columns.Add("Systemtag");
-			table.Columns.Add("State", icon.GetType());
+			table.Columns.Add("State", typeof(Icon));
 			data.Tables.Add(table);
 			// Columns only exist after DataSource is set, so the column setup below must follow
 			// this line.
@@ -217,18 +216,14 @@ namespace AddressTableLib
 			if((c!=8) && (!Char.IsDigit(c))) return false;
 			if (c != 8)
 			{
-				String s = null;
+				String s;
 				if(textbox.SelectedText.Length > 0)
 				{
-					string selection = textbox.SelectedText;
-					string text = textbox.Text;
-					
-					s = text.Remove(textbox.SelectionStart, selection.Length).Insert(textbox.SelectionStart, String.Empty + c);
+					s = textbox.Text.Remove(textbox.SelectionStart, textbox.SelectedText.Length).Insert(textbox.SelectionStart, String.Empty + c);
 				}
 				else
 				{
-					s = textbox.Text;
-					s = s.Insert(textbox.SelectionStart, "" + c);
+					s = textbox.Text.Insert(textbox.SelectionStart, "" + c);
 				}
 				if (!Tools.IsValueInRange(s, min, max)) return false;
 			}
@@ -276,22 +271,22 @@ namespace AddressTableLib
 							// Rows are copied into new DataRows before the originals are removed,
 							// because a removed row can no longer be put back into the collection.
 							DataRow swapRow = data.Tables[0].NewRow();
-							swapRow[0] = nextRow[0]; //Icon
-							swapRow[1] = nextRow[1]; //Adress
-							swapRow[2] = nextRow[2]; //Instancename
-							swapRow[3] = nextRow[3]; //Name
-							swapRow[4] = nextRow[4]; //Vendor
-							swapRow[5] = nextRow[5]; //Systemtag
-							swapRow[6] = nextRow[6]; //State
+							swapRow[Index_Icon] = nextRow[Index_Icon];
+							swapRow[Index_Address] = nextRow[Index_Address];
+							swapRow[Index_InstanceName] = nextRow[Index_InstanceName];
+							swapRow[Index_Name] = nextRow[Index_Name];
+							swapRow[Index_Vendor] = nextRow[Index_Vendor];
+							swapRow[Index_Systemtag] = nextRow[Index_Systemtag];
+							swapRow[Index_State] = nextRow[Index_State];
 								
 							DataRow saveRow = data.Tables[0].NewRow();
-							saveRow[0] = currRow[0]; //Icon
-							saveRow[1] = currRow[1]; //Adress
-							saveRow[2] = currRow[2]; //Instancename
-							saveRow[3] = currRow[3]; //Name
-							saveRow[4] = currRow[4]; //Vendor
-							saveRow[5] = currRow[5]; //Systemtag 
-							saveRow[6] = currRow[6]; //State
+							saveRow[Index_Icon] = currRow[Index_Icon];
+							saveRow[Index_Address] = currRow[Index_Address];
+							saveRow[Index_InstanceName] = currRow[Index_InstanceName];
+							saveRow[Index_Name] = currRow[Index_Name];
+							saveRow[Index_Vendor] = currRow[Index_Vendor];
+							saveRow[Index_Systemtag] = currRow[Index_Systemtag];
+							saveRow[Index_State] = currRow[Index_State];
 
 							data.Tables[0].Rows.Remove(currRow);
 							data.Tables[0].Rows.Remove(nextRow);
@@ -323,7 +318,7 @@ namespace AddressTableLib
 			for(int i = 0; i < rowCount; i++)
 			{
 				DataRow row = data.Tables[0].Rows[i];
-				row[0] = no_value_icon;
+				row[Index_Icon] = no_value_icon;
 			}
 			this.Refresh();
 		}

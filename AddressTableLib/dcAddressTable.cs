@@ -176,15 +176,10 @@ namespace AddressTableLib
 		/// </summary>
 		public string GetDtmInfo(string systemTag)
 		{
-            // Returns only the name column; the other values read here are not used. A system tag
-            // that is not found gives a null row and throws.
-            string returnString = "";
+            // Returns only the name column. A system tag that is not found gives a null row and
+            // throws.
 			System.Data.DataRow row = dscAddressTable1.GetRowBySystemtag(systemTag);
-			String address = (string)row[Index_InstanceName];
-			String name = (string)row[Index_Name];
-			String devicetag = (string)row[Index_Vendor];
-			returnString += name;
-			return returnString;
+			return (string)row[Index_Name];
 		}
 
 		/// <summary>
