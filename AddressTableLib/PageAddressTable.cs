@@ -45,11 +45,11 @@ namespace AddressTableLib
         #region Methods
 
         /// <summary>
-        /// If flagAddressTabelInit is false, the table is always rebuilt from an empty list. If it
+        /// If flagAddressTableInit is false, the table is always rebuilt from an empty list. If it
         /// is true, the stored table is used and rebuilt only when it no longer matches the channel
         /// topology. The CoreSync_* methods depend on manager, which is set here.
         /// </summary>
-        public void Init(string guid, bool flagAddressTabelInit, int protocolMode)
+        public void Init(string guid, bool flagAddressTableInit, int protocolMode)
         {
             this.guid = guid;
 
@@ -75,7 +75,7 @@ namespace AddressTableLib
             manager = GlobalDataManager.GetEntry(guid + "DataManager") as DataManagement;
 
 
-            if (flagAddressTabelInit == false)
+            if (flagAddressTableInit == false)
             {
                 // updateText is static and is set only on this path. During a rebuild it is
                 // formatted with {0} as the current device number and {1} as the device count. If
@@ -84,10 +84,10 @@ namespace AddressTableLib
 
                 // The control starts from an empty device list, and the worker fills it in through
                 // ProgressChanged.
-                string addressTabeStr = "<?xml version = \"1.0\" encoding = \"UTF-8\"?>\n" +
+                string addressTableStr = "<?xml version = \"1.0\" encoding = \"UTF-8\"?>\n" +
                  "<DeviceList></DeviceList>";
     
-                dcAddressTable1.Init(addressTabeStr, protocolMode);
+                dcAddressTable1.Init(addressTableStr, protocolMode);
                 isAddressTableBlocked = true;
                 backgroundWorker1.RunWorkerAsync();
              
@@ -129,7 +129,6 @@ namespace AddressTableLib
         private bool IsAddressTableComplete(string addressTable)
         {
 
-            bool result = true;
             //
             //Fdt-Container
             //
@@ -153,10 +152,10 @@ namespace AddressTableLib
             int numberOfSystemTag = systemTags.Count;
 
 
-            XmlDocument tmpAddressTale = new XmlDocument();
-            tmpAddressTale.LoadXml(addressTable);
+            XmlDocument tmpAddressTable = new XmlDocument();
+            tmpAddressTable.LoadXml(addressTable);
 
-            XmlNodeList deviceNode = tmpAddressTale.GetElementsByTagName("Device");
+            XmlNodeList deviceNode = tmpAddressTable.GetElementsByTagName("Device");
             int numberOfDevices = deviceNode.Count;
 
             // Different counts mean a device was added to or removed from the channel. Equal
@@ -207,7 +206,7 @@ namespace AddressTableLib
                 }  
             }
 
-            return result;
+            return true;
         }
 
 
@@ -251,9 +250,8 @@ namespace AddressTableLib
                 if (node != null)
                 {
                     string address = node["Address"].InnerText;
-                    string name;
                     string tag = node["DeviceTag"].InnerText;
-                    name = node["Name"].InnerText;
+                    string name = node["Name"].InnerText;
                     string rawVendor = node["Vendor"].InnerText;
                     string state = node["State"].InnerText;
                     // The argument order differs from AddEntry: system tag first, then address,
@@ -472,7 +470,7 @@ namespace AddressTableLib
                     //
                     //Progressbar
                     //
-                    double progressPercentage = ((double)iDevice / (double)nSystemTag) * 100.0;
+                    double progressPercentage = ((double)iDevice / nSystemTag) * 100.0;
 
                     //will be changed in detailed steps
                     string infoText;
