@@ -11,7 +11,8 @@ using System.IO;
 namespace EtherNetIPCommGUI
 {
   /// <summary>
-  /// Summary description for UserControl1.
+  /// Configuration screen of the EtherNet/IP communication DTM: the Configuration, Logging,
+  /// Address table and Scan pages, and the hidden channel check page.
   /// </summary>
   public class EtherNetIP : StdDtmFormControl, IOnTheFlyLocalization
   {
@@ -64,7 +65,7 @@ namespace EtherNetIPCommGUI
     /// While false, element events are not forwarded to the channel check page.
     /// </summary>
     bool _bChannelTabActive = false;
-    bool _bChannelTabInitalized = false;
+    bool _bChannelTabInitialized = false;
 
 
     #endregion
@@ -248,14 +249,12 @@ namespace EtherNetIPCommGUI
         // default case.
         if (vMessage is uint)
         {
-          uint msgId = (uint)vMessage;
-          lMsg = msgId;
+          lMsg = (uint)vMessage;
         }
 
         if (vMessage is int)
         {
-          int msgId = (int)vMessage;
-          lMsg = msgId;
+          lMsg = (int)vMessage;
         }
 
 
@@ -317,8 +316,6 @@ namespace EtherNetIPCommGUI
             break;
           case EVENT_UPD_VOL_DATA_CHANGE:
             {
-              string dataChanged = (string)vData;
-
               List<ParameterData> parameterList = DataManager.GetChangedParameterData();
 
               bool blApply;
@@ -387,8 +384,8 @@ namespace EtherNetIPCommGUI
     }
     #endregion
 
-	#region tabControl1_SelectedIndexChanged_1
-    private void tabControl1_SelectedIndexChanged_1(object sender, System.EventArgs e)
+	#region tabControl1_SelectedIndexChanged
+    private void tabControl1_SelectedIndexChanged(object sender, System.EventArgs e)
     {
       // The selected index is the help state. The channel check tab is added at index 4, which has
       // no help topic, so the previous topic stays.
@@ -400,7 +397,7 @@ namespace EtherNetIPCommGUI
         if (_isAddressTableInitialized == false)
         {
           bool flagUpload = _channel.IsAddressTableInitialized();
-          panelAddressTable1.Init(_guid, flagUpload, 3);
+          panelAddressTable1.Init(_guid, flagUpload, AddressTableLib.ProtocolMode.EtherNetIP);
           _isAddressTableInitialized = true;
         }
       }
@@ -421,19 +418,8 @@ namespace EtherNetIPCommGUI
     /// <returns></returns>
     private bool IsParameterDataChanged()
     {
-      bool isChanged;
-
       List<ParameterData> parameterList = DataManager.GetChangedParameterData();
-      if (parameterList.Count == 0)
-      {
-        isChanged = false;
-      }
-      else
-      {
-        isChanged = true;
-      }
-
-      return isChanged;
+      return parameterList.Count != 0;
     }
     #endregion
 
@@ -465,7 +451,7 @@ namespace EtherNetIPCommGUI
       if ((_bCtrl == true) && (_bA == true) && (_bL == true))
       {
         // This text is shown only when no channel is available.
-        string tmp = "Internal error: CommChannel not defined";
+        string message = "Internal error: CommChannel not defined";
 
         // Set advanced logging mode
         if (_channel != null)
@@ -476,21 +462,21 @@ namespace EtherNetIPCommGUI
             _channel.SetFlagDebugMode(false);
 
 
-            tmp = LocalizedLiterals.Advanced_logging_has_been_deactivated;
+            message = LocalizedLiterals.Advanced_logging_has_been_deactivated;
           }
           else
           {
             _channel.SetFlagDebugMode(true);
 
            
-            tmp = LocalizedLiterals.Advanced_logging_has_been_activated;
+            message = LocalizedLiterals.Advanced_logging_has_been_activated;
           }
         }
 
         // Show message
         if (_isPrivateDialogEnabled == 1)
         {           
-           System.Windows.Forms.MessageBox.Show(tmp);
+           System.Windows.Forms.MessageBox.Show(message);
         }
 
         // _bP is left alone here. ActivateChannelTab resets Ctrl, A and P itself.
@@ -533,7 +519,7 @@ namespace EtherNetIPCommGUI
     {
       if (active == true)
       {
-        if (_bChannelTabInitalized == false)
+        if (_bChannelTabInitialized == false)
         {
           this.pageProcessChannelValidation1 = new PageProcessChannelValidation();
           System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EtherNetIP));
@@ -548,7 +534,7 @@ namespace EtherNetIPCommGUI
           this.pageProcessChannelValidation1.Name = "pageProcessChannelValidation1";
           this.pageProcessChannelValidation1.Dock = System.Windows.Forms.DockStyle.Fill;
 
-          _bChannelTabInitalized = true;
+          _bChannelTabInitialized = true;
         }
 
         // The tab is appended after the four designer tabs, so its index is 4.
@@ -701,7 +687,7 @@ namespace EtherNetIPCommGUI
       this.tabControl1.Name = "tabControl1";
       this.tabControl1.SelectedIndex = 0;
       this.tabControl1.KeyUp += new System.Windows.Forms.KeyEventHandler(this.tabControl_KeyUp);
-      this.tabControl1.SelectedIndexChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged_1);
+      this.tabControl1.SelectedIndexChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
       this.tabControl1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.tabControl_KeyDown);
       // 
       // tabConfiguration
