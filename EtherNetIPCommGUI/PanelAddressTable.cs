@@ -10,7 +10,8 @@ using AddressTableLib;
 
 namespace EtherNetIPCommGUI
 {
-	// Summary description for PanelAddressTable.
+	// The address table page of the screen: sends the changed addresses to the channel on Apply
+	// and stores a rebuilt table in it.
 	public class PanelAddressTable : PageAddressTable
 	{
 		public PanelAddressTable()
@@ -37,11 +38,11 @@ namespace EtherNetIPCommGUI
 						IDictionaryEnumerator enumerator = updateTable.GetEnumerator();
 						while( enumerator.MoveNext() ) 
 						{
-							ArrayList newTag = (ArrayList) enumerator.Value;
-							String currentAddress = enumerator.Key.ToString();
-							String newAddress = (String) newTag[0];
+							ArrayList entry = (ArrayList) enumerator.Value;
+							String systemTag = enumerator.Key.ToString();
+							String newAddress = (String) entry[0];
 
-							pCommChannel.SetChildDeviceAddress(currentAddress, newAddress);
+							pCommChannel.SetChildDeviceAddress(systemTag, newAddress);
 						}
 						// Cleared only after every entry is sent; if any send throws, the pending
 						// changes are kept for the next Apply.

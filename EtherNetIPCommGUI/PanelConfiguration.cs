@@ -93,32 +93,32 @@ namespace EtherNetIPCommGUI
             if (currentConfigAddressStr != null)
             {
                 // The match is exact and case-sensitive on the whole string.
-                bool isNewline = true;
+                bool isNewAddress = true;
                 foreach (string str in hosts ?? new string[0])
                 {
-                    // If this host is in the list, the Configuration string will be not newline
+                    // If this host is in the list, the configuration string is not a new address
                     if (str.Equals(currentConfigAddressStr))
                     {
-                        isNewline = false;
+                        isNewAddress = false;
                     }
                 }
                 // If this is a new configuration string, Append it on the list.
-                if (isNewline)
+                if (isNewAddress)
                 {
                     // The configured address goes first, and the supported hosts shift down by
                     // one. For example, hosts {A, B} with configured C give {C, A, B}; with no
                     // hosts the list is just {C}.
-                    var tmp = hosts;
-                    if (tmp != null)
+                    var reportedHosts = hosts;
+                    if (reportedHosts != null)
                     {
-                        hosts = new string[tmp.Length + 1];
+                        hosts = new string[reportedHosts.Length + 1];
                     }
                     else
                     {
                         hosts = new string[1];
                     }
                     hosts[0] = currentConfigAddressStr;
-                    tmp?.CopyTo(hosts, 1);
+                    reportedHosts?.CopyTo(hosts, 1);
                 }
             }
             // Values and display names are the same strings, so the combo box shows the raw
