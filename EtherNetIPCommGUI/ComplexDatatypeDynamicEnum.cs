@@ -4,7 +4,7 @@ using JaldeMex.DtmGuiLibrary;
 namespace EtherNetIPCommGUI
 {
   /// <summary>
-  /// Summary description for ComplexDatatypeDynamicEnum.
+  /// The WSTRING enumeration datatype that DataFilterDynamicEnum describes its values with.
   /// </summary>
   public class ComplexDatatypeDynamicEnum : IComplexDatatype
   {

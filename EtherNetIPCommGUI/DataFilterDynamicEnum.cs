@@ -5,7 +5,8 @@ using JaldeMex.DtmGuiLibrary;
 namespace EtherNetIPCommGUI
 {
   /// <summary>
-  /// Summary description for DataFilterDynamicEnum.
+  /// Data filter that gives a combo box its items at run time, from EnumValues and
+  /// EnumMultilanguageValues, as a WSTRING enumeration.
   /// </summary>
   public class DataFilterDynamicEnum : CustomDataFilter
   {
@@ -16,23 +17,23 @@ namespace EtherNetIPCommGUI
     /// <summary>
     /// The cached enum datatype description.
     /// </summary>
-    private ComplexDatatypeDynamicEnum _dynmicEnumDescription = null;
+    private ComplexDatatypeDynamicEnum _dynamicEnumDescription = null;
 
     /// <summary>
     /// Gets the enum datatype description.
     /// </summary>
-    private ComplexDatatypeDynamicEnum DynmicEnumDescription
+    private ComplexDatatypeDynamicEnum DynamicEnumDescription
     {
       get
       {
         // The description is built only once a data connector is set. Before SetDataConnector this
         // returns null, and GetComplexDatatype then throws.
-        if ( (_dynmicEnumDescription == null) && (dataConnector != null) )
+        if ( (_dynamicEnumDescription == null) && (dataConnector != null) )
         {
-          _dynmicEnumDescription = new ComplexDatatypeDynamicEnum(dataConnector, enumValues, enumMultilanguageValues);
+          _dynamicEnumDescription = new ComplexDatatypeDynamicEnum(dataConnector, enumValues, enumMultilanguageValues);
         }
 
-        return _dynmicEnumDescription;
+        return _dynamicEnumDescription;
       }
     }
 
@@ -70,7 +71,7 @@ namespace EtherNetIPCommGUI
 
     public override IComplexDatatype GetDatatypeInterface()
     {
-      return DynmicEnumDescription;
+      return DynamicEnumDescription;
     }
 
 
@@ -82,7 +83,7 @@ namespace EtherNetIPCommGUI
         enumValues = value;
         // Clearing the cache makes the next access build a new description from the new arrays.
         // Otherwise the old values would keep being served.
-        _dynmicEnumDescription = null;
+        _dynamicEnumDescription = null;
       }
     }
 
@@ -92,7 +93,7 @@ namespace EtherNetIPCommGUI
       set
       {
         enumMultilanguageValues = value;
-        _dynmicEnumDescription = null;
+        _dynamicEnumDescription = null;
       }
     }
 
@@ -101,13 +102,13 @@ namespace EtherNetIPCommGUI
     {
       // Only the side effect is wanted here, which is that myType gets filled. The handle 1 and
       // the out value are not used.
-      if (DynmicEnumDescription.myType == null)
+      if (DynamicEnumDescription.myType == null)
       {
         DatatypeDescriptor dsc;
-        DynmicEnumDescription.GetParameterComplexDatatype(1, out dsc);
+        DynamicEnumDescription.GetParameterComplexDatatype(1, out dsc);
       }
 
-      return DynmicEnumDescription.myType;
+      return DynamicEnumDescription.myType;
     }
 
 
