@@ -150,7 +150,7 @@ namespace EtherNetIPCommGUI
         /// XML string of process channel parameter data. </param>
         void ReadXmlAddProcessChannelData(string xml)
         {
-            string aName = "x-schema:FDTCIPChannelParameterSchema.xml";
+            string myNameSpace = "x-schema:FDTCIPChannelParameterSchema.xml";
 
             //---------------------
             XmlDocument doc = new XmlDocument();
@@ -162,14 +162,14 @@ namespace EtherNetIPCommGUI
 
             AddCaptionRow("FDTChannelType");
             // The table shows one caption per element, and each attribute row names the schema its
-            // attribute belongs to. The order of the aName reassignments matters: serviceCode and
-            // the CIPObjectAddress attributes below use the value last set for
+            // attribute belongs to. The order of the myNameSpace reassignments matters: serviceCode
+            // and the CIPObjectAddress attributes below use the value last set for
             // frameApplicationTag.
             string myPattern = "/_cipchpar:FDT/_cipchpar:FDTChannelType/_fdt:VersionInformation";
             XmlNode xn = doc.SelectSingleNode(myPattern, nsmgr);
             if (xn != null)
             {
-                AddAttributeRow(xn, "name", aName);
+                AddAttributeRow(xn, "name", myNameSpace);
             }
 
 
@@ -178,46 +178,46 @@ namespace EtherNetIPCommGUI
             XmlNode myNode = doc.SelectSingleNode(myPattern, nsmgr);
             if (myNode != null)
             {
-                aName = "x-schema:FDTDataTypesSchema.xml";
-                AddAttributeRow(myNode, "id", aName);                
-                AddAttributeRow(myNode, "tag", aName);
-                AddAttributeRow(myNode, "dataType", aName);
+                myNameSpace = "x-schema:FDTDataTypesSchema.xml";
+                AddAttributeRow(myNode, "id", myNameSpace);                
+                AddAttributeRow(myNode, "tag", myNameSpace);
+                AddAttributeRow(myNode, "dataType", myNameSpace);
 
-                aName = "x-schema:FDTCIPChannelParameterSchema.xml";
-                AddAttributeRow(myNode, "assemblySize", aName);
+                myNameSpace = "x-schema:FDTCIPChannelParameterSchema.xml";
+                AddAttributeRow(myNode, "assemblySize", myNameSpace);
 
-                aName = "x-schema:FDTDataTypesSchema.xml";
-                AddAttributeRow(myNode, "signalType", aName);
+                myNameSpace = "x-schema:FDTDataTypesSchema.xml";
+                AddAttributeRow(myNode, "signalType", myNameSpace);
 
-                aName = "x-schema:FDTCIPChannelParameterSchema.xml";
-                AddAttributeRow(myNode, "frameApplicationTag", aName);
+                myNameSpace = "x-schema:FDTCIPChannelParameterSchema.xml";
+                AddAttributeRow(myNode, "frameApplicationTag", myNameSpace);
 
                 AddSubCaptionRow("ServiceSet");
                 myPattern = "_cipchpar:ServiceSet/_cip:Service";
-                XmlNode xn1 = myNode.SelectSingleNode(myPattern, nsmgr);
-                if (xn1 != null)
+                XmlNode service = myNode.SelectSingleNode(myPattern, nsmgr);
+                if (service != null)
                 {
-                    AddAttributeRow(xn1, "serviceCode", aName);
+                    AddAttributeRow(service, "serviceCode", myNameSpace);
                 }
 
                 AddSubCaptionRow("CIPObjectAddress");
                 // A HexAddress ePath takes precedence. The class, instance and attribute ids are
                 // shown only when no HexAddress exists.
                 myPattern = "_cip:CIPObjectAddress/_cip:HexAddress";
-                XmlNode xp = myNode.SelectSingleNode(myPattern, nsmgr);
-                if (xp != null)
+                XmlNode hexAddress = myNode.SelectSingleNode(myPattern, nsmgr);
+                if (hexAddress != null)
                 {
-                    AddAttributeRow(xp, "ePath", aName);
+                    AddAttributeRow(hexAddress, "ePath", myNameSpace);
                 }
                 else
                 {
                     myPattern = "_cip:CIPObjectAddress/_cip:CIPObjectId";
-                    XmlNode xq = myNode.SelectSingleNode(myPattern, nsmgr);
-                    if (xq != null)
+                    XmlNode objectId = myNode.SelectSingleNode(myPattern, nsmgr);
+                    if (objectId != null)
                     {
-                        AddAttributeRow(xq, "classId", aName);
-                        AddAttributeRow(xq, "instanceId", aName);
-                        AddAttributeRow(xq, "attributeId", aName);
+                        AddAttributeRow(objectId, "classId", myNameSpace);
+                        AddAttributeRow(objectId, "instanceId", myNameSpace);
+                        AddAttributeRow(objectId, "attributeId", myNameSpace);
                     }
                 }                                
             }
@@ -277,12 +277,9 @@ namespace EtherNetIPCommGUI
         {
             // Caption rows are read-only and drawn white on blue, to separate the sections of the
             // table.
-            Color fC = Color.White;
-            Color bC = Color.FromArgb(49, 106, 197);
-
             dataGridViewData.Rows.Add(new object[] { text, string.Empty });
-            dataGridViewData.Rows[dataGridViewData.Rows.Count - 1].DefaultCellStyle.ForeColor = fC;
-            dataGridViewData.Rows[dataGridViewData.Rows.Count - 1].DefaultCellStyle.BackColor = bC;
+            dataGridViewData.Rows[dataGridViewData.Rows.Count - 1].DefaultCellStyle.ForeColor = Color.White;
+            dataGridViewData.Rows[dataGridViewData.Rows.Count - 1].DefaultCellStyle.BackColor = Color.FromArgb(49, 106, 197);
             dataGridViewData.Rows[dataGridViewData.Rows.Count - 1].ReadOnly = true;
         }
 
@@ -382,7 +379,7 @@ namespace EtherNetIPCommGUI
             }
             else
             {
-                SetChannel2();
+                SetAssemblyMember();
             }
         }
 
@@ -390,19 +387,19 @@ namespace EtherNetIPCommGUI
         /// This depends on the tree levels. The member node's Name is the idref, its parent's Name
         /// is the channel XML, and the grandparent's Name is the device systemtag.
         /// </summary>
-        private void SetChannel2()
+        private void SetAssemblyMember()
         {
             TreeNode theNode = treeViewDevices.SelectedNode;
 
             string id = theNode.Name;
 
             TreeNode theParent = theNode.Parent;
-            string assemblyMemberReferences = theParent.Name;
+            string channelXml = theParent.Name;
 
             TreeNode parentsParent = theParent.Parent;
-            string parametersAsString = parentsParent.Name;
+            string deviceSystemTag = parentsParent.Name;
 
-            string udb = _channel.GetParameter(parametersAsString);
+            string udb = _channel.GetParameter(deviceSystemTag);
 
             string amrAsString = null;
             string amdAsString = null;            
@@ -413,7 +410,7 @@ namespace EtherNetIPCommGUI
             XmlDocument xmlParameters = new XmlDocument();
             xmlParameters.XmlResolver = null;
 
-            xmlAssemblyMemberReferences.LoadXml(assemblyMemberReferences);            
+            xmlAssemblyMemberReferences.LoadXml(channelXml);            
             XmlNamespaceManager nsmgr;
             XmlHelper.AddNamespaces(xmlAssemblyMemberReferences, out nsmgr);
 
@@ -455,10 +452,7 @@ namespace EtherNetIPCommGUI
 
             // A side that was not found contributes an empty string. The grid is filled only when
             // both sides were found.
-            string result = amrAsString + Environment.NewLine + amdAsString;
-
-
-            textBoxData.Text = result;
+            textBoxData.Text = amrAsString + Environment.NewLine + amdAsString;
 
             if (xmlAmd != null && xmlAmr != null)
             {
@@ -509,10 +503,9 @@ namespace EtherNetIPCommGUI
             for (int i = 1; i <= channelCount; i++)
             {
                 string mytag = "Process_Channel " + i;
-                string mystag = treeViewDevices.SelectedNode.Name;
                 TreeNode mynode = treeViewDevices.SelectedNode.Nodes.Add(mytag);
-                string xml = _channel.GetChannelData(mystag, i);
-                // The channel XML is stored in the node's Name. SetChannel2 reads it back from
+                string xml = _channel.GetChannelData(deviceSystemTag, i);
+                // The channel XML is stored in the node's Name. SetAssemblyMember reads it back from
                 // there instead of querying the channel again.
                 mynode.Name = xml;
 
@@ -524,7 +517,7 @@ namespace EtherNetIPCommGUI
                 XmlHelper.AddNamespaces(doc, out nsmgr);
 
                 // current channel configuration requires the udb to display the corresponding parameter tag
-                string param = _channel.GetParameter(mystag);
+                string param = _channel.GetParameter(deviceSystemTag);
                 XmlDocument docUDB = new XmlDocument();
                 docUDB.XmlResolver = null;
                 docUDB.LoadXml(param);
